@@ -1,0 +1,72 @@
+using System.Numerics;
+using UnityEngine;
+using Xunit;
+using static Program;
+
+// One class, since the scene is static.
+public class BattleTests
+{
+    readonly System.IO.StringWriter output = new();
+
+    public BattleTests()
+    {
+        (Input.horizontal, Cursor.lockState) = (0, CursorLockMode.None);
+        System.Console.SetOut(output);
+        Build();
+    }
+
+    int Printed(string line) => output.ToString().Split(line).Length - 1;
+
+    [Fact]
+    public void Sails()
+    {
+        Run("space");
+        Assert.Contains("<1, 0.6, 0.6>", Run("wait 1"));
+        Assert.Contains("<1, 0.2, 0.2>", Run("wait 8"));
+        Assert.True(player.GetComponent<Rigidbody>().velocity.Length() < 0.01f);
+        Run("space");
+        Assert.Contains("<1, 1, 1>", Run("wait 2"));
+    }
+
+    [Fact]
+    public void Steering()
+    {
+        var rig = player.GetComponent<Rigidbody>();
+        Run("right");
+        Assert.InRange(rig.angularVelocity.Y, 0.01f, 0.1f);
+        Assert.Contains("heading <0.5", Run("wait 2"));
+        Run("space");
+        var turning = rig.angularVelocity;
+        Run("left");
+        Assert.Equal(turning, rig.angularVelocity);
+    }
+
+    [Fact]
+    public void GunsAndReload()
+    {
+        Engine.scene.Remove(enemy);
+        Assert.Contains("reloading", Run("mouse 0"));
+        Assert.True(Engine.scene[^1].GetComponent<Rigidbody>().velocity.X < -50);
+        Assert.Equal(CursorLockMode.Confined, Cursor.lockState);
+        Run("mouse 2");
+        Assert.Equal(2, Printed("Cannon shot"));
+        Assert.Contains("ready", Run("wait 2"));
+        Run("mouse 2");
+        Assert.Contains("Bullet 3 ShootVFX 1", Run("wait 1"));
+        Assert.Contains("Bullet 1 ShootVFX 0", Run("wait 7"));
+    }
+
+    [Fact]
+    public void Island()
+    {
+        foreach (var tag in new[] { "rock", "island" })
+        {
+            Build();
+            island.tag = tag;
+            player.transform.position = island.transform.position;
+            Run("wait 0");
+        }
+        Assert.Equal(1, Printed("island1"));
+        Assert.Empty(Engine.scene);
+    }
+}
