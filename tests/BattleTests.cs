@@ -69,4 +69,47 @@ public class BattleTests
         Assert.Equal(1, Printed("island1"));
         Assert.Empty(Engine.scene);
     }
+
+    [Fact]
+    public void Hits()
+    {
+        enemy.transform.position = player.transform.position;
+        Assert.Matches("5/5 .* Boom 0", Run("wait 2.9"));
+        Assert.Matches("4/5 .* Bullet 0 ShootVFX 1 Boom 1", Run("wait 0.4"));
+        Assert.Matches("3/5 .* Boom 1", Run("wait 3"));
+    }
+
+    [Fact]
+    public void Sinking()
+    {
+        var marker = enemy.transform.Find("EnnemyPosition");
+        for (var i = 0; i < 3; i++)
+        {
+            Run("wait 2.1");
+            Run("mouse 1");
+        }
+        Run("wait 1");
+        Assert.Equal(1, Printed("Bloup !"));
+        Assert.False(enemy.GetComponent<FollowBoat>().enabled);
+        Assert.True(enemy.transform.position.Y < -1 && marker.position.Y == 0);
+    }
+
+    [Fact]
+    public void Pursuit()
+    {
+        var station = player.transform.Find("Station");
+        var expected = Vector3.Lerp(enemy.transform.position, station.position, 3 * (1f / 60));
+        Run("wait 0");
+        Assert.Equal(expected, enemy.transform.position);
+    }
+
+    [Fact]
+    public void EnemyFire()
+    {
+        Assert.Contains("Bullet 0", Run("wait 2.9"));
+        Assert.Contains("Bullet 1 ShootVFX 1", Run("wait 0.2"));
+        Build();
+        enemy.GetComponent<FollowBoat>().enabled = false;
+        Assert.Contains("Bullet 0 ShootVFX 0", Run("wait 3.1"));
+    }
 }
