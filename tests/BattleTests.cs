@@ -45,12 +45,13 @@ public class BattleTests
     public void GunsAndReload()
     {
         Engine.scene.Remove(enemy);
-        Assert.Contains("reloading", Run("mouse 0"));
+        Run("mouse 0");
         Assert.True(Engine.scene[^1].GetComponent<Rigidbody>().velocity.X < -50);
         Assert.Equal(CursorLockMode.Confined, Cursor.lockState);
         Run("mouse 2");
         Assert.Equal(2, Printed("Cannon shot"));
-        Assert.Contains("ready", Run("wait 2"));
+        Assert.Contains("reloading", Run("wait 1.9"));
+        Assert.Contains("ready", Run("wait 0.1"));
         Run("mouse 2");
         Assert.Contains("Bullet 3 ShootVFX 1", Run("wait 1"));
         Assert.Contains("Bullet 1 ShootVFX 0", Run("wait 7"));
