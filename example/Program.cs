@@ -1,5 +1,4 @@
 // The start: builds the battle scene, then runs it on commands from standard input.
-using System;
 using System.Reflection;
 using TMPro;
 using UnityEngine;

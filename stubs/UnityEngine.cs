@@ -112,7 +112,6 @@ public class Transform : Component
     public Vector3 localPosition, localScale = Vector3.One;
     public Quaternion localRotation = Quaternion.Identity;
 
-    // Setting the parent keeps the world position.
     public Transform parent
     {
         get;
