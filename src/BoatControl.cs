@@ -80,8 +80,7 @@ public class BoatControl : MonoBehaviour
             {
                 ShotBullet(gun);
             }
-            // Rechargement runs even when canShoot was already false, so each click during reload
-            // restarts the 2 second wait on top of the pending Invoke.
+            // While reloading, a click neither fires nor restarts the 2 second wait.
             Rechargement();
         }
         if (Input.GetMouseButtonDown(1)) // bouton droit de la souris
@@ -127,6 +126,7 @@ public class BoatControl : MonoBehaviour
 
     private void Rechargement()
     {
+        if (!canShoot) return;
         canShootIndicator.interactable = false;
         canShoot = false;
         // Reload is called by name, so renaming that method silently stops the guns from

@@ -48,12 +48,12 @@ public class BattleTests
         Run("mouse 0");
         Assert.True(Engine.scene[^1].GetComponent<Rigidbody>().velocity.X < -50);
         Assert.Equal(CursorLockMode.Confined, Cursor.lockState);
+        Assert.Contains("reloading", Run("wait 1.9"));
         Run("mouse 2");
         Assert.Equal(2, Printed("Cannon shot"));
-        Assert.Contains("reloading", Run("wait 1.9"));
         Assert.Contains("ready", Run("wait 0.1"));
         Run("mouse 2");
-        Assert.Contains("Bullet 3 ShootVFX 1", Run("wait 1"));
+        Assert.Matches("reloading .* Bullet 3 ShootVFX 1", Run("wait 1.9"));
         Assert.Contains("Bullet 1 ShootVFX 0", Run("wait 7"));
     }
 
