@@ -16,7 +16,7 @@ public class FollowBoat : MonoBehaviour
 
     private void ShootPlayer()
     {
-        if (Vector3.Distance(positionToFollow.position, transform.position) < 60)
+        if (enabled && Vector3.Distance(positionToFollow.position, transform.position) < 60)
         {
             Destroy(Instantiate(shootVFX, gunPosition.position, Quaternion.identity), 3f); // destruction de l'effet de tir
 
@@ -29,8 +29,8 @@ public class FollowBoat : MonoBehaviour
 
     private void Start()
     {
-        // Every enemy fires every 3 seconds from start, but only shots taken within 60 units
-        // actually spawn a bullet.
+        // Every enemy fires every 3 seconds from start, but only shots taken while enabled and
+        // within 60 units actually spawn a bullet.
         InvokeRepeating("ShootPlayer", fireRate, fireRate);
     }
 

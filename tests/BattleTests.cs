@@ -89,7 +89,7 @@ public class BattleTests
             Run("wait 2.1");
             Run("mouse 1");
         }
-        Run("wait 1");
+        Assert.Contains("Bullet 0", Run("wait 3"));
         Assert.Equal(1, Printed("Bloup !"));
         Assert.False(enemy.GetComponent<FollowBoat>().enabled);
         Assert.True(enemy.transform.position.Y < -1 && marker.position.Y == 0);
