@@ -23,12 +23,12 @@ public class BoatHealth : MonoBehaviour
         // negative without sinking again.
         if (vie == 0) // si la vie tombe a 0
         {
-            Flow(); // lance la coulée du bateau
+            Sink(); // lance la coulée du bateau
         }
     }
 
 
-    private void Flow()
+    private void Sink()
     {
         print("Bloup !");
         if (!isPlayer)
